@@ -1,0 +1,14 @@
+using System.Runtime.CompilerServices;
+
+namespace DataPageStats
+{
+    enum CommentTypes
+    {
+        OPER,
+        REPORT,
+        INPUT,
+        DOCUMENTATION,
+        YESNO,
+        READOUT
+    };
+}

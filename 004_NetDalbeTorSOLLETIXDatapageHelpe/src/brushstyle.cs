@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
+{
+    public partial class brushstyle : ResourceDictionary
+    {
+    }
+}
