@@ -5,43 +5,33 @@ using System.Security;
 
 internal partial class Module1
 {
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void* @new(uint p0);
+    public static unsafe void* @new(uint p0) => (void*)Marshal.AllocHGlobal((int)p0);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
     public static extern unsafe bool UnzipOneFile(char* p0, char* p1);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "\u0001?l_xp_Delete@P2EMIGateway@@$$FSA?AVxp_varlen_data@@PAV@@@Z", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void delete(void* p0);
+    public static unsafe void delete(void* p0) => Marshal.FreeHGlobal((IntPtr)p0);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
     public static extern unsafe bool ZipOneFile(char* p0, char* p1);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern double sin(double p0);
+    public static double sin(double p0) => Math.Sin(p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern double fabs(double p0);
+    public static double fabs(double p0) => Math.Abs(p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern double atan(double p0);
+    public static double atan(double p0) => Math.Atan(p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern double acos(double p0);
+    public static double acos(double p0) => Math.Acos(p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern double cos(double p0);
+    public static double cos(double p0) => Math.Cos(p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern double sqrt(double p0);
+    public static double sqrt(double p0) => Math.Sqrt(p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern double atan2(double p0, double p1);
+    public static double atan2(double p0, double p1) => Math.Atan2(p0, p1);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void* memcpy(void* p0, void* p1, uint p2);
+    public static unsafe void* memcpy(void* p0, void* p1, uint p2) { Buffer.MemoryCopy(p1, p0, p2, p2); return p0; }
 
     /// <summary>
     /// A point is three doubles, x, y and z, at byte offsets 0, 8 and 16.

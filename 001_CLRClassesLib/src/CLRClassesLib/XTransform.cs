@@ -5,6 +5,15 @@ namespace CLRClassesLib
     public class XTransform
     {
         private unsafe CTransform *FTransform;
+        public unsafe XTransform()
+        {
+            this.FTransform = Module1.CTransformInit((CTransform*)Module1.@new(96u));
+        }
+        unsafe ~XTransform()
+        {
+            CTransform.Destroy(this.FTransform);
+            Module1.delete(this.FTransform);
+        }
         [return:  MarshalAs(UnmanagedType.U1)]
         public unsafe bool initialize(int i, int j, double value)
         {
