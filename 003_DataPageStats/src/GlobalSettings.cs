@@ -23,7 +23,7 @@ namespace DataPageStats
         /// <summary>
         /// Fallback used when the settings file is absent or has no value for this entry.
         /// </summary>
-        private string _directoryForStatsFiles = "DirectoryForStatsFiles";
+        private string _directoryForStatsFiles = "ForStatsFiles";
 
         private GlobalSettings()
         {

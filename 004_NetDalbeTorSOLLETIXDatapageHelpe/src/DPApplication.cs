@@ -823,18 +823,19 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
 
                 if (ch >= 'a' && ch <= 'z')
                 {
-                    // This is the inverse, but every letter counts from 0, so AA gives 0 * 26 + 0
-                    // = 0, not 26. Characters that are not letters are ignored.
-                    result = result * 26 + ch - 'a';
+                    // The inverse of ConvertIntToColumnName: letters count from 1 and the sum
+                    // from 0, so AA gives 1 * 26 + 1 - 1 = 26. Characters that are not letters
+                    // are ignored.
+                    result = result * 26 + ch - 'a' + 1;
                 }
 
                 else if (ch >= 'A' && ch <= 'Z')
                 {
-                    result = result * 26 + ch - 'A';
+                    result = result * 26 + ch - 'A' + 1;
                 }
             }
 
-            return result;
+            return result - 1;
         }
         #endregion
         public static void DoEvents()

@@ -719,7 +719,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                     _expressionAxis.Add(AxisY);
                     _expressionAxis.Add(AxisZ);
                     _expressionAxis.Add(AxisD);
-                    _expressionAxis.Add(AxisT);
+                    _expressionAxis.Add(AxisA);
                     _expressionAxis.Add(AxisH);
                     _expressionAxis.Add(AxisL);
                     _expressionAxis.Add(AxisM);

@@ -55,9 +55,8 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
             try
             {
                 RegistryKey rk = Registry.CurrentUser.OpenSubKey(MainKeyInReg);
-                // A missing main key makes rk null; the exception goes to ExceptionHandler, and
-                // null is returned only if that call returns.
-                return rk.GetValue(name);
+                // A missing main key gives null, the same as a missing value.
+                return (rk == null) ? null : rk.GetValue(name);
             }
             catch (Exception ex)
             {

@@ -151,6 +151,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 writeSettings.Indent = true;
                 XmlWriter xmlWriter = XmlWriter.Create(stream, writeSettings);
                 doc.Save(xmlWriter);
+                xmlWriter.Flush();
                 bRet = true;
             }
             catch (System.Exception ex)

@@ -444,9 +444,8 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         }
 
         /// <summary>
-        /// SavingFileName wins. Otherwise SavingDirectory is joined to a fresh timestamp with no
-        /// separator, so it must end in one; two reads can then differ. If both are empty, the
-        /// result is null.
+        /// SavingFileName wins. Otherwise SavingDirectory is joined to a fresh timestamp, so two
+        /// reads can differ. If both are empty, the result is null.
         /// </summary>
         public string FilePath
         {
@@ -459,7 +458,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 }
                 else if (!String.IsNullOrEmpty(SavingDirectory))
                 {
-                    path = SavingDirectory + DateTime.Now.ToString("yyyy-MM-dd--HH-mm-ss");
+                    path = Path.Combine(SavingDirectory, DateTime.Now.ToString("yyyy-MM-dd--HH-mm-ss"));
                 }
                 return path;
             }

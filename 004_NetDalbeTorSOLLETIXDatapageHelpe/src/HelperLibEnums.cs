@@ -226,4 +226,127 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         private bool _bUpdateCadViewset;
         private bool _bUpdateHightlightColor;
     }
- }
+
+    public enum DPApplicationType
+    {
+        DPPlusDeskTop
+    }
+
+    public enum SoundsCategory
+    {
+        CriticalStop,
+        Error,
+        Minimize,
+        NavigationStart,
+        Restore,
+        Shutdown
+    }
+
+    public enum ShowCadViewMode
+    {
+        Default,
+        XPlus,
+        XMinus,
+        YPlus,
+        YMinus,
+        ZPlus,
+        ZMinus,
+        Customized
+    }
+
+    public enum RectPointPos
+    {
+        LeftTop,
+        TopMiddle,
+        TopRight,
+        RightMiddle,
+        RightBottom,
+        BottomMiddle,
+        LeftBottom,
+        LeftMiddle
+    }
+
+    /// <summary>
+    /// The root element of a serialized file is named after one of these members.
+    /// </summary>
+    public enum DPFileType
+    {
+        SavedReport
+    }
+
+    public enum DPSerializeMode
+    {
+        Load,
+        Save
+    }
+
+    public enum LabelMirrorModes
+    {
+    }
+
+    public enum CADMirrorModes
+    {
+    }
+
+    public enum SPCChartType
+    {
+        None
+    }
+
+    public enum ChartHostMode
+    {
+        Data
+    }
+
+    public enum ChartDataSourceType
+    {
+        Variable,
+        FeatureOrDimension,
+        Both
+    }
+
+    public enum INDChartType
+    {
+        XMR_2
+    }
+
+    public enum SUBChartType
+    {
+        XBarR
+    }
+
+    public enum Units
+    {
+        Inch
+    }
+
+    public enum TextReportTypes
+    {
+        XBarRReport
+    }
+
+    public enum ExcelSaveAsTypes
+    {
+    }
+
+    public enum SPCParamClassTypes
+    {
+        ParameterGroup
+    }
+
+    /// <summary>
+    /// One offered date or time pattern with a sample of what it shows.
+    /// </summary>
+    public class DateTimeDisplayFormatEnum
+    {
+        public DateTimeDisplayFormatEnum(string format, string sample)
+        {
+            Format = format;
+            Sample = sample;
+        }
+
+        public string Format { get; private set; }
+
+        public string Sample { get; private set; }
+    }
+}

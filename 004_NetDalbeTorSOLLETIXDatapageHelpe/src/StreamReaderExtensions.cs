@@ -47,7 +47,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 if (cc < 0)
                     break;
                 if (cc != word[idx])
-                    idx = 0;
+                    idx = (cc == word[0]) ? 1 : 0;
                 else
                     ++idx;
             }
@@ -66,7 +66,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 if (cc < 0)
                     break;
                 if (cc != word[idx])
-                    idx = 0;
+                    idx = (cc == word[0]) ? 1 : 0;
                 else
                     ++idx;
                 buff += (char)cc;
