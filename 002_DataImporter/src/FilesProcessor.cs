@@ -153,7 +153,7 @@ namespace DataImporter
         private void MoveFileToDisposition(FileInfo FileItem)
         {
 
-            if (GlobalSettings.Current.FileDispositionType == FileDispositionTypes.Move)
+            if (GlobalSettings.Current.FileDispositionType == FileDispositionTypes.MoveToDirectory)
             {
                 string fileName = Path.GetFileNameWithoutExtension(FileItem.Name);
                 string extension = Path.GetExtension(FileItem.Name);

@@ -78,28 +78,25 @@ namespace DataImporter
             {
                 return;
             }
-            // The property setters are used here, not the fields. Each value that differs from the
-            // current one therefore calls Save(), which rewrites the file, and raises a change
-            // notification during loading.
-            IsGenerateReportAndSendEmail = XMLFile.ReadAttributeValueAsBool(root, "IsGenerateReportAndSendEmail", "Value", _isGenerateReportAndSendEmail);
+            _isGenerateReportAndSendEmail = XMLFile.ReadAttributeValueAsBool(root, "IsGenerateReportAndSendEmail", "Value", _isGenerateReportAndSendEmail);
             if (_isGenerateReportAndSendEmail)
             {
                 XElement generateReportAndSendEmail = XMLFile.RetrieveElement(root, "GenerateReportAndSendEmail");
                 // The fallback true matches the field default, so a file without this element
                 // means data is dealt with at every check.
-                IsDealWithDataWhenCheck = XMLFile.ReadAttributeValueAsBool(generateReportAndSendEmail, "IsDealWithDataWhenCheck", "Value", true);
+                _isDealWithDataWhenCheck = XMLFile.ReadAttributeValueAsBool(generateReportAndSendEmail, "IsDealWithDataWhenCheck", "Value", true);
                 if (!_isDealWithDataWhenCheck)
                 {
                     // The fallback of 24 matches the field default for Interval.
-                    Interval = XMLFile.ReadAttributeValueAsInt(generateReportAndSendEmail, "Interval", "Value", 24);
-                    StartTime = XMLFile.ReadAttributeValue(generateReportAndSendEmail, "StartTime", "Value", _startTime);
+                    _interval = XMLFile.ReadAttributeValueAsInt(generateReportAndSendEmail, "Interval", "Value", 24);
+                    _startTime = XMLFile.ReadAttributeValue(generateReportAndSendEmail, "StartTime", "Value", _startTime);
                 }
-                IsGenerateReportEnabled = XMLFile.ReadAttributeValueAsBool(generateReportAndSendEmail, "IsGenerateReportEnabled", "Value", _isGenerateReportEnabled);
+                _isGenerateReportEnabled = XMLFile.ReadAttributeValueAsBool(generateReportAndSendEmail, "IsGenerateReportEnabled", "Value", _isGenerateReportEnabled);
                 if (_isGenerateReportEnabled)
                 {
                     _reportGenerationSettings.Load(generateReportAndSendEmail);
                 }
-                IsEmailNotificationEnabled = XMLFile.ReadAttributeValueAsBool(generateReportAndSendEmail, "IsEmailNotificationEnabled", "Value", _isEmailNotificationEnabled);
+                _isEmailNotificationEnabled = XMLFile.ReadAttributeValueAsBool(generateReportAndSendEmail, "IsEmailNotificationEnabled", "Value", _isEmailNotificationEnabled);
                 if (_isEmailNotificationEnabled)
                 {
                     _emailSettings.Load(generateReportAndSendEmail);
@@ -415,8 +412,7 @@ namespace DataImporter
                     _autoCheckIntervalUnit = (IntervalUnits)TypeDescriptor.GetConverter(typeof(IntervalUnits)).ConvertFromInvariantString(XMLFile.ReadAttributeValue(root, "AutoCheckIntervalUnit", "Value", _autoCheckIntervalUnit.ToString()));
                     _alwaysUseTheSameDatabaseWithDatapagePlus = XMLFile.ReadAttributeValueAsBool(root, "AlwaysUseTheSameDatabaseWithDatapagePlus", "Value", _alwaysUseTheSameDatabaseWithDatapagePlus);
                     // This element stores its data in the DatabaseType and ConnectionPara
-                    // attributes, not in Value. The names must match Save and
-                    // DatabaseOption_PropertyChanged.
+                    // attributes, not in Value. The names must match Save.
                     _databaseOption.DatabaseType = (DPDatabaseType)TypeDescriptor.GetConverter(typeof(DPDatabaseType)).ConvertFromInvariantString(XMLFile.ReadAttributeValue(root, "DatabaseOption", "DatabaseType", _databaseOption.DatabaseType.ToString()));
                     _databaseOption.ConnectionParam = XMLFile.ReadAttributeValue(root, "DatabaseOption", "ConnectionPara", _databaseOption.ConnectionParam);
                     _exportMDIFiles = XMLFile.ReadAttributeValueAsBool(root, "ExportMDIFiles", "Value", _exportMDIFiles);
@@ -425,14 +421,12 @@ namespace DataImporter
 
 
                     //Initialize importDataImps
-                    GlobalDataBaseOption = new GlobSettingDataBaseConnectChangedWrapper(_databaseOption, this);
                     foreach (var importData in FilesProcessor.Current.ImportDataImps)
                     {
                         // Each importer reads and writes its own child element named by its
                         // KeyName. PropertiesElement is assigned before LoadProperties reads it.
                         importData.PropertiesElement = XMLFile.RetrieveElement(root, importData.KeyName);
                         importData.LoadProperties(importData.PropertiesElement);
-                        importData.PropertyChanged += importDataImp_PropertyChanged;
                     }
                 }
                 else
@@ -440,6 +434,14 @@ namespace DataImporter
                     // When there is no settings file, one is written from the defaults so that the
                     // next start finds it.
                     Save();
+                }
+
+                // Changes of the database option and of the importers are saved whether or not
+                // the file existed.
+                GlobalDataBaseOption = new GlobSettingDataBaseConnectChangedWrapper(_databaseOption, this);
+                foreach (var importData in FilesProcessor.Current.ImportDataImps)
+                {
+                    importData.PropertyChanged += importDataImp_PropertyChanged;
                 }
             }
             catch (Exception ex)
@@ -455,17 +457,12 @@ namespace DataImporter
             {
                 this.Save();
             }
-            if (sender is ImportDataBasic)
-            {
-                ((ImportDataBasic)sender).PropertyChanged -= importDataImp_PropertyChanged;
-            }
         }
 
         public void DatabaseOption_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // These property names must match the attribute names that Save writes for the
-            // database option.
-            if (e.PropertyName == "DatabaseType" || e.PropertyName == "ConnectionPara")
+            // A change of either property of the database option is written to the file.
+            if (e.PropertyName == "DatabaseType" || e.PropertyName == "ConnectionParam")
             {
                 this.Save();
             }

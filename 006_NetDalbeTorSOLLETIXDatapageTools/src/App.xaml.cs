@@ -17,6 +17,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.Tools
             try
             {
                 DPApplication.SetLanguage();
+                DPApplication.AddResourceToApp(this, "/HelperLib;Component/Resources/Lang.xaml");
             }
             catch (Exception ex)
             {

@@ -154,6 +154,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.Tools
                 _db.Connection.Close();
             }
             _db = new DataPageDataContext(_databaseOption.GetConnectionString());
+            _db.DatabaseOption = _databaseOption;
         }
 
         #region implement INotifyPropertyChanged
@@ -173,7 +174,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.Tools
         private void DatabaseOption_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
 
-            if (e.PropertyName == "DatabaseType" || e.PropertyName == "ConnectionPara")
+            if (e.PropertyName == "DatabaseType" || e.PropertyName == "ConnectionParam")
             {
                 // Dropping the context makes the DB property rebuild it with the new connection
                 // string on its next access.
@@ -192,7 +193,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.Tools
                     {
                         _designatedDBType = _databaseOption.DatabaseType;
                     }
-                    else if (e.PropertyName == "ConnectionPara" &&
+                    else if (e.PropertyName == "ConnectionParam" &&
                         _designatedDBParam != _databaseOption.ConnectionParam)
                     {
                         _designatedDBParam = _databaseOption.ConnectionParam;
