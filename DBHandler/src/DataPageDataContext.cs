@@ -118,29 +118,37 @@ namespace DBHandler
                     object id = command.ExecuteScalar();
                     part.Part_ID = (id == null) ? Insert("Parts", "Part_ID", "Part_Name, Part_Revision", name, revision) : Convert.ToInt32(id);
                 }
-                using (DbCommand command = CreateCommand("SELECT Variable_ID, Variable_Name, Variable_Axis, Nominal, Plus_Tol, Minus_Tol FROM Variables WHERE Part_ID = @p0 ORDER BY Variable_ID", part.Part_ID))
-                using (DbDataReader reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        part.Variables.Add(new Variable()
-                        {
-                            Variable_ID = reader.GetInt32(0),
-                            Part = part,
-                            Variable_Name = reader.GetString(1),
-                            Variable_Axis = reader.GetString(2),
-                            Nominal = ReadDouble(reader, 3),
-                            Plus_Tol = ReadDouble(reader, 4),
-                            Minus_Tol = ReadDouble(reader, 5)
-                        });
-                    }
-                }
+                LoadVariables(part);
             }
             finally
             {
                 Connection.Close();
             }
             return part;
+        }
+
+        /// <summary>
+        /// Adds the part's stored variables to it, in their order; the connection is open.
+        /// </summary>
+        internal void LoadVariables(Part part)
+        {
+            using (DbCommand command = CreateCommand("SELECT Variable_ID, Variable_Name, Variable_Axis, Nominal, Plus_Tol, Minus_Tol FROM Variables WHERE Part_ID = @p0 ORDER BY Variable_ID", part.Part_ID))
+            using (DbDataReader reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    part.Variables.Add(new Variable()
+                    {
+                        Variable_ID = reader.GetInt32(0),
+                        Part = part,
+                        Variable_Name = reader.GetString(1),
+                        Variable_Axis = reader.GetString(2),
+                        Nominal = ReadDouble(reader, 3),
+                        Plus_Tol = ReadDouble(reader, 4),
+                        Minus_Tol = ReadDouble(reader, 5)
+                    });
+                }
+            }
         }
 
         /// <summary>

@@ -35,24 +35,8 @@ namespace Net.DalbeTor.SOLLETIX.Datapage
                 }
                 foreach (Part part in parts)
                 {
-                    var values = new Dictionary<int, List<string>>();
-                    using (DbCommand command = db.CreateCommand("SELECT Variable_ID, Variable_Name, Variable_Axis, Nominal, Plus_Tol, Minus_Tol FROM Variables WHERE Part_ID = @p0 ORDER BY Variable_ID", part.Part_ID))
-                    using (DbDataReader reader = command.ExecuteReader())
-                    {
-                        while (reader.Read())
-                        {
-                            part.Variables.Add(new Variable()
-                            {
-                                Variable_ID = reader.GetInt32(0),
-                                Variable_Name = reader.GetString(1),
-                                Variable_Axis = reader.GetString(2),
-                                Nominal = DataPageDataContext.ReadDouble(reader, 3),
-                                Plus_Tol = DataPageDataContext.ReadDouble(reader, 4),
-                                Minus_Tol = DataPageDataContext.ReadDouble(reader, 5)
-                            });
-                            values[reader.GetInt32(0)] = new List<string>();
-                        }
-                    }
+                    db.LoadVariables(part);
+                    var values = part.Variables.ToDictionary(v => v.Variable_ID, v => new List<string>());
                     using (DbCommand command = db.CreateCommand("SELECT v.Variable_ID, v.Measured FROM TransactionValues v INNER JOIN Transactions t ON t.Transaction_ID = v.Transaction_ID WHERE t.Part_ID = @p0 ORDER BY t.Transaction_Time, t.Transaction_ID", part.Part_ID))
                     using (DbDataReader reader = command.ExecuteReader())
                     {
