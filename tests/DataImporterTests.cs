@@ -33,8 +33,13 @@ public class DataImporterTests
             "<AlwaysUseTheSameDatabaseWithDatapagePlus Value=\"False\" /><DatabaseOption DatabaseType=\"PostgreSQL\" ConnectionPara=\"{1}\" />" +
             "{2}</GlobalSettings>", _folder, Database, elements));
         GlobalSettings settings = Restart();
-        ((List<string>)typeof(ExceptionHandler).GetField("_errors", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        Errors().Clear();
         return settings;
+    }
+
+    private static List<string> Errors()
+    {
+        return (List<string>)typeof(ExceptionHandler).GetField("_errors", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
     }
 
     // As a new start of the program: new settings and new importers.
@@ -121,6 +126,50 @@ public class DataImporterTests
 
         Assert.Empty(Check());
         Assert.Equal(new[] { "notes.txt" }, Files("Stats"));
+    }
+
+    // The five other importers switched on, as in GlobalSettings.xml.
+    private GlobalSettings StartWithAllImporters(string elements = "")
+    {
+        return Start(elements + string.Concat(new[] { "LegacyDP", "CSV", "DMO", "RTF", "MitutoyoTextFile" }.Select(k => string.Format("<ImportDataFrom{0}><IsEnabled Value=\"True\" /></ImportDataFrom{0}>", k))));
+    }
+
+    [Fact]
+    public void CheckImportsAFileOfEachKindWithItsImporterSwitchedOn()
+    {
+        StartWithAllImporters();
+        string[] files = { "Values.csv", "Values.dat", "Values.dmo", "Values.rtf", "Values.txt" };
+        Put("Stats", files);
+
+        List<Transaction> imported = Check().OrderBy(t => t.Serial_Number, StringComparer.Ordinal).ToList();
+
+        Assert.False(ExceptionHandler.HasError);
+        Assert.Equal(new[] {
+            // CSV: columns in another order, an empty cell, two serial numbers.
+            "PLATE A 0043 P1 X 10 0.05 -0.05 10.012", "PLATE A 0043 P1 Y 20 0.05 -0.05", "PLATE A 0044 P1 X 10 0.05 -0.05 9.991",
+            // Plain text (.txt, .dat): a trace field, missing numbers; RTF: the same from the text of its paragraphs.
+            "LID C 0045 H1 X 5 0.02 -0.02 5.013", "LID C 0045 H1 Y 8 7.996", "Operator Jones",
+            "LID C 0046 H2 X 15 0.02 -0.02 15.007", "LID C 0046 H2 Y 8 0.02 -0.02 8.001",
+            "COVER 0047 W1 M 3 0.1 -0.1 3.04", "COVER 0047 W2 M 4 0.1 -0.1 3.98", "Batch B-18",
+            // DMIS: part name from FILNAM, tolerances from the T of the label, axis word or tolerance type.
+            "SHAFT A 1008 D1 DIAM 0.02 -0.01 25.011", "SHAFT A 1008 POS1 X 0.1 -0.1 0.03", "SHAFT A 1008 FLAT1 FLAT 0.004" },
+            imported.SelectMany(t => Stored(t.Transaction_ID)));
+        Assert.Equal(files, Files("Handled"));
+    }
+
+    [Fact]
+    public void FileWithALineThatCannotBeReadIsRecordedAndStoresNothing()
+    {
+        StartWithAllImporters();
+        Directory.CreateDirectory(Path.Combine(_folder, "Stats"));
+        File.WriteAllText(Path.Combine(_folder, "Stats", "Bad.csv"), "PartName,DimensionID,Measured\nPLATE,P1,1.5\nPLATE,P2\n");
+        File.WriteAllText(Path.Combine(_folder, "Stats", "Bad.txt"), "PartName = LID\nH1 X 5 0.02 -0.02 5.013\nH1 Y 8 0.02\n");
+        File.WriteAllText(Path.Combine(_folder, "Stats", "Bad.dmo"), "FILNAM/'SHAFT'\nTA(D1)=TOL/DIAM,INTOL\n");
+
+        Assert.Empty(Check());
+
+        Assert.Equal(new[] { "Bad.csv", "Bad.dmo", "Bad.txt" }, Errors().Select(e => e.Substring(e.IndexOf("Bad."), 7)).OrderBy(e => e, StringComparer.Ordinal));
+        Assert.Equal(new[] { "Bad.csv", "Bad.dmo", "Bad.txt" }, Files("Handled"));
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Xml.Linq;
 using Net.DalbeTor.SOLLETIX.Datapage.HelperLib;
@@ -73,6 +74,44 @@ namespace DBHandler
         {
             _transactionImported = new List<Transaction>();
             Import(fileName);
+        }
+
+        /// <summary>
+        /// Stores a transaction read from a file, whose part and variables are given by name and
+        /// revision only: they are found in the database or added. The stored transaction is added
+        /// to TransactionImported.
+        /// </summary>
+        protected void StoreTransaction(Transaction transaction)
+        {
+            transaction.Part = DB.RetrievePart(transaction.Part.Part_Name, transaction.Part.Part_Revision);
+            foreach (TransactionValue value in transaction.Values)
+            {
+                Variable variable = value.Variable;
+                value.Variable = DB.RetrieveVariable(transaction.Part, variable.Variable_Name, variable.Variable_Axis, variable.Nominal, variable.Plus_Tol, variable.Minus_Tol);
+            }
+            DB.InsertTransaction(transaction);
+            TransactionImported.Add(transaction);
+        }
+
+        /// <summary>
+        /// A measured value of the variable of that name and axis, for StoreTransaction.
+        /// </summary>
+        protected static TransactionValue NewValue(string name, string axis, double? nominal, double? plusTol, double? minusTol, double? measured)
+        {
+            return new TransactionValue()
+            {
+                Variable = new Variable() { Variable_Name = name, Variable_Axis = axis, Nominal = nominal, Plus_Tol = plusTol, Minus_Tol = minusTol },
+                Measured = measured
+            };
+        }
+
+        /// <summary>
+        /// A number written with the invariant culture; a value that is not given (null or empty)
+        /// reads as null.
+        /// </summary>
+        protected static double? ReadNumber(string value)
+        {
+            return string.IsNullOrEmpty(value) ? (double?)null : double.Parse(value, CultureInfo.InvariantCulture);
         }
 
         public void LoadProperties(XElement element)

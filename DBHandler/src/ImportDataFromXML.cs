@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Xml.Linq;
 
 namespace DBHandler
@@ -20,35 +19,24 @@ namespace DBHandler
         {
             XElement root = XDocument.Load(fileName).Root;
             XElement partData = root.Element("PartData");
-            Part part = DB.RetrievePart((string)partData.Attribute("PartName"), (string)partData.Attribute("RevisionNumber"));
 
+            // The writer leaves out the attributes of values it has not got: those read as null.
             Transaction transaction = new Transaction()
             {
-                Part = part,
+                Part = new Part() { Part_Name = (string)partData.Attribute("PartName"), Part_Revision = (string)partData.Attribute("RevisionNumber") },
                 Transaction_Time = DateTime.FromFileTime(long.Parse((string)root.Attribute("DateTime"))),
                 Serial_Number = (string)partData.Attribute("SerialNumber")
             };
             foreach (XElement dimension in root.Elements("DimensionCmd"))
             {
-                Variable variable = DB.RetrieveVariable(part, (string)dimension.Attribute("DimensionID"), (string)dimension.Attribute("Axis"),
-                    ReadNumber(dimension, "Nominal"), ReadNumber(dimension, "PlusTol"), ReadNumber(dimension, "MinusTol"));
-                transaction.Values.Add(new TransactionValue() { Variable = variable, Measured = ReadNumber(dimension, "Measured") });
+                transaction.Values.Add(NewValue((string)dimension.Attribute("DimensionID"), (string)dimension.Attribute("Axis"), ReadNumber((string)dimension.Attribute("Nominal")),
+                    ReadNumber((string)dimension.Attribute("PlusTol")), ReadNumber((string)dimension.Attribute("MinusTol")), ReadNumber((string)dimension.Attribute("Measured"))));
             }
             foreach (XElement traceField in root.Elements("TraceFieldCmd"))
             {
                 transaction.TraceFields.Add(new TraceField() { TraceField_Name = (string)traceField.Attribute("Name"), TraceField_Value = (string)traceField.Attribute("Value") });
             }
-            DB.InsertTransaction(transaction);
-            TransactionImported.Add(transaction);
-        }
-
-        /// <summary>
-        /// The writer leaves out the attributes of values it has not got: those read as null.
-        /// </summary>
-        private static double? ReadNumber(XElement element, string attribute)
-        {
-            XAttribute value = element.Attribute(attribute);
-            return (value == null) ? (double?)null : double.Parse(value.Value, CultureInfo.InvariantCulture);
+            StoreTransaction(transaction);
         }
     }
 }
