@@ -201,10 +201,9 @@ public class DataImporterTests
         Assert.Equal(new[] { Bracket, Flange }, Files("Stats"));
     }
 
-    [Fact]
-    public void MdiFileIsExportedWhenDatapagePlusIsPresent()
+    // A check of the FLANGE file with Datapage Plus present (DPDeskTop.exe beside the program).
+    private void CheckFlangeWithDatapagePlus()
     {
-        Start("<ExportMDIFiles Value=\"True\" />");
         string desktop = Path.Combine(DPApplication.CurrentDirectory, "DPDeskTop.exe");
         File.WriteAllBytes(desktop, new byte[0]);
         try
@@ -216,12 +215,47 @@ public class DataImporterTests
         {
             File.Delete(desktop);
         }
+    }
+
+    [Fact]
+    public void MdiFileIsExportedWhenDatapagePlusIsPresent()
+    {
+        Start("<ExportMDIFiles Value=\"True\" />");
+        CheckFlangeWithDatapagePlus();
 
         string mdi = Files("MDI").Single();
         Assert.StartsWith("FLANGE(", mdi);
         XElement root = XDocument.Load(Path.Combine(_folder, "MDI", mdi)).Root;
         Assert.Equal("D1 D 25 0.02 -0.01", string.Join(" ", root.Element("Variable").Attributes().Select(a => a.Value)));
         Assert.Equal("1007 25.013", root.Element("Transaction").Attribute("SerialNumber").Value + " " + root.Element("Transaction").Element("Value").Attribute("Measured").Value);
+    }
+
+    [Fact]
+    public void CheckThatStoresTransactionsMakesTheReportsAndMailsThem()
+    {
+        Directory.CreateDirectory(_folder);
+        using (SmtpServer smtp = new SmtpServer(_folder))
+        {
+            Start(string.Format("<IsGenerateReportAndSendEmail Value=\"True\" /><GenerateReportAndSendEmail><IsDealWithDataWhenCheck Value=\"True\" />" +
+                "<IsGenerateReportEnabled Value=\"True\" /><ReportGenerationSettings><DirectoryForSavingReports Value=\"{0}/Reports\" /></ReportGenerationSettings>" +
+                "<IsEmailNotificationEnabled Value=\"True\" /><EmailSettings><SmtpPort Value=\"{1}\" /><EmailFrom Value=\"importer@example.com\" />" +
+                "<EmailTo Value=\"quality@example.com\" /></EmailSettings></GenerateReportAndSendEmail>", _folder, smtp.Port));
+            CheckFlangeWithDatapagePlus();
+
+            Assert.False(ExceptionHandler.HasError);
+            string report = Files("Reports").Single(r => r.StartsWith("FLANGE("));
+            string mail = Assert.Single(smtp.Mails());
+            Assert.Contains("Subject: Email from DataImporter", mail);
+            Assert.Contains(report, mail);
+        }
+    }
+
+    [Fact]
+    public void DataIsFirstDealtWithAtTheNextStartTime()
+    {
+        DateTime now = new DateTime(2026, 12, 13, 9, 0, 0);
+        Assert.Equal(now.Date.AddHours(17.5), GlobalSettings.GetNextStartTime("17:30", now));
+        Assert.Equal(now.Date.AddDays(1).AddHours(7.5), GlobalSettings.GetNextStartTime("07:30", now));
     }
 
     [Fact]

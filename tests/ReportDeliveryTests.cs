@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using DBHandler;
@@ -19,11 +17,10 @@ public class ReportDeliveryTests : IDisposable
     private const string Database = "Host=127.0.0.1;Port=5432;Database=datapage;Username=datapage;Password=datapage";
     private static readonly string Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../Data/DataImporter");
     private readonly string _folder = Path.Combine(Path.GetTempPath(), "ReportDeliveryTests" + Guid.NewGuid().ToString("N"));
-    private readonly int _port;
-    private readonly Process _smtp;
+    private readonly SmtpServer _smtp;
 
-    // The database holds exactly the two parts of 002's test files, imported by the XML importer; an SMTP server of
-    // this test's own (python3-aiosmtpd, on a free port) drops each message into _folder/mail/new.
+    // The database holds exactly the two parts of 002's test files, imported by the XML importer; the test's own SMTP
+    // server drops each message into _folder/mail/new.
     public ReportDeliveryTests()
     {
         DataPageDataContext db = new DataPageDataContext(Database) { DatabaseOption = new DPDatabaseOption() { DatabaseType = DPDatabaseType.PostgreSQL } };
@@ -40,35 +37,13 @@ public class ReportDeliveryTests : IDisposable
         foreach (string file in Directory.GetFiles(Data, "*.XML"))
             importer.ImportAtOnce(file);
 
-        TcpListener listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
-        listener.Start();
-        _port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
         Directory.CreateDirectory(_folder);
-        _smtp = Process.Start(new ProcessStartInfo("/usr/bin/python3", string.Format("-m aiosmtpd -n -l 127.0.0.1:{0} -c aiosmtpd.handlers.Mailbox {1}/mail", _port, _folder)) { UseShellExecute = false });
-        for (int i = 0; ; i++)
-        {
-            try
-            {
-                new TcpClient("127.0.0.1", _port).Close();
-                break;
-            }
-            catch (SocketException) when (i < 100)
-            {
-                Thread.Sleep(100);
-            }
-            catch (SocketException)
-            {
-                Dispose();
-                throw;
-            }
-        }
+        _smtp = new SmtpServer(_folder);
     }
 
     public void Dispose()
     {
-        _smtp.Kill();
-        _smtp.WaitForExit();
+        _smtp.Dispose();
         Directory.Delete(_folder, true);
     }
 
@@ -82,7 +57,7 @@ public class ReportDeliveryTests : IDisposable
             "<ReportGenerationSettings><DirectoryForSavingReports Value=\"{1}/Reports\" /></ReportGenerationSettings><IsNotifiedByEmail Value=\"{2}\" />" +
             "<EmailSettings><SmtpServer Value=\"127.0.0.1\" /><SmtpPort Value=\"{3}\" /><EmailFrom Value=\"reports@example.com\" />" +
             "<EmailTo Value=\"quality@example.com;lead@example.com\" /><EmailSubject Value=\"Daily reports\" /></EmailSettings></GlobalSettings>",
-            Database, _folder, notify, _port));
+            Database, _folder, notify, _smtp.Port));
         typeof(GlobalSettings).GetField("_current", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 
         var emails = WebReporterReportAndEmailHelper.CreateAndSaveReport(GlobalSettings.Current.DB,
@@ -107,12 +82,6 @@ public class ReportDeliveryTests : IDisposable
         return Directory.GetFiles(Path.Combine(_folder, "Reports")).OrderBy(f => f, StringComparer.Ordinal).ToArray();
     }
 
-    private string[] Mails()
-    {
-        string received = Path.Combine(_folder, "mail", "new");
-        return Directory.Exists(received) ? Directory.GetFiles(received).Select(File.ReadAllText).ToArray() : new string[0];
-    }
-
     [Fact]
     public void HeadlessRunSavesAReportPerPartAndMailsThemAll()
     {
@@ -124,7 +93,7 @@ public class ReportDeliveryTests : IDisposable
             "LOC1\tY\t20\t0.05\t-0.05\t19.998", "DIST1\tM\t50\t0.1\t-0.1\t50.01" }, File.ReadAllLines(reports[0]).Where(l => !l.StartsWith("Created: ")));
         Assert.Equal("D1\tD\t25\t0.02\t-0.01\t25.013", File.ReadAllLines(reports[1]).Last());
 
-        string mail = Assert.Single(Mails());
+        string mail = Assert.Single(_smtp.Mails());
         Assert.Contains("Subject: Daily reports", mail);
         Assert.Contains("lead@example.com", mail);
         Assert.All(reports, r => Assert.Contains(Path.GetFileName(r), mail));
@@ -138,6 +107,6 @@ public class ReportDeliveryTests : IDisposable
         Assert.Equal(2, Reports().Length);
         Assert.Empty(settings.EmailSettings.Attachments);
         Thread.Sleep(500);
-        Assert.Empty(Mails());
+        Assert.Empty(_smtp.Mails());
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Threading;
 using System.Linq;
 using System.Xml.Linq;
@@ -335,6 +336,7 @@ namespace DataImporter
             // come from the loaded values.
             Load();
             Initialize();
+            InitializeDealWithData();
         }
 
         private void Initialize()
@@ -361,6 +363,90 @@ namespace DataImporter
         public void AutoCheckTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             FilesProcessor.Current.ProcessXMLFilesInCurrentDirectory(false);
+        }
+
+        /// Timer for dealing with data, when it is not done at each check.
+        private System.Timers.Timer _dealWithDataTimer;
+
+        /// <summary>
+        /// Data is dealt with after each check that stored transactions or, from the loaded
+        /// settings, first at the next start time and then every Interval hours.
+        /// </summary>
+        private void InitializeDealWithData()
+        {
+            FilesProcessor.Current.DataImportFinished += FilesProcessor_DataImportFinished;
+            try
+            {
+                if (IsGenerateReportAndSendEmail && !IsDealWithDataWhenCheck)
+                {
+                    DateTime now = DateTime.Now;
+                    _dealWithDataTimer = new System.Timers.Timer((GetNextStartTime(_startTime, now) - now).TotalMilliseconds);
+                    _dealWithDataTimer.Elapsed += DealWithDataTimer_Elapsed;
+                    _dealWithDataTimer.Start();
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandler.ThrowException(ex);
+            }
+        }
+
+        /// <summary>
+        /// Gets the first time to deal with data: the start time later today, or tomorrow when it
+        /// has passed.
+        /// </summary>
+        public static DateTime GetNextStartTime(string startTime, DateTime now)
+        {
+            DateTime next = now.Date + TimeSpan.Parse(startTime, CultureInfo.InvariantCulture);
+            return (next > now) ? next : next.AddDays(1);
+        }
+
+        void FilesProcessor_DataImportFinished(List<Transaction> transactions)
+        {
+            if (IsDealWithDataWhenCheck && transactions.Count > 0)
+            {
+                DealWithData();
+            }
+        }
+
+        void DealWithDataTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            _dealWithDataTimer.Interval = TimeSpan.FromHours(_interval).TotalMilliseconds;
+            DealWithData();
+        }
+
+        /// <summary>
+        /// Deals with data as ReportDelivery /g does: makes and saves the reports when report
+        /// generation is on, and sends them with the e-mail when e-mail notification is on.
+        /// </summary>
+        public void DealWithData()
+        {
+            try
+            {
+                List<EmailSettings> emails = new List<EmailSettings>();
+                if (IsGenerateReportEnabled)
+                {
+                    WriteLog("Begin generating reports");
+                    emails = WebReporterReportAndEmailHelper.CreateAndSaveReport(FilesProcessor.Current.DB, ReportGenerationSettings, EmailSettings);
+                    WriteLog("Finish processing");
+                }
+                if (IsEmailNotificationEnabled)
+                {
+                    WriteLog("Begin sending emails");
+                    emails.Add(EmailSettings);
+                    foreach (var email in emails)
+                    {
+                        WebReporterReportAndEmailHelper.SendEmail(email);
+                    }
+                    WriteLog("Finish processing");
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandler.ThrowException(ex);
+            }
+            // The reports of one run go with that run's e-mail only.
+            EmailSettings.Attachments.Clear();
         }
 
         #region Grid
