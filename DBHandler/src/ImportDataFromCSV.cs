@@ -25,6 +25,7 @@ namespace DBHandler
         {
             string[] lines = File.ReadAllLines(fileName);
             string[] columns = lines[0].Split(',').Select(c => c.Trim()).ToArray();
+            DateTime time = File.GetLastWriteTime(fileName);
             List<Transaction> transactions = new List<Transaction>();
             foreach (string line in lines.Skip(1).Where(l => l.Trim().Length > 0))
             {
@@ -34,7 +35,11 @@ namespace DBHandler
                     throw new FormatException(string.Format("Cannot read the line \"{0}\" of \"{1}\".", line, fileName));
                 }
                 // A column that the file does not have gives null.
-                Func<string, string> cell = column => (Array.IndexOf(columns, column) < 0) ? null : cells[Array.IndexOf(columns, column)].Trim();
+                Func<string, string> cell = column =>
+                {
+                    int index = Array.IndexOf(columns, column);
+                    return (index < 0) ? null : cells[index].Trim();
+                };
 
                 Transaction transaction = transactions.FirstOrDefault(t => t.Part.Part_Name == cell("PartName") && t.Part.Part_Revision == cell("RevisionNumber") && t.Serial_Number == cell("SerialNumber"));
                 if (transaction == null)
@@ -42,7 +47,7 @@ namespace DBHandler
                     transaction = new Transaction()
                     {
                         Part = new Part() { Part_Name = cell("PartName"), Part_Revision = cell("RevisionNumber") },
-                        Transaction_Time = File.GetLastWriteTime(fileName),
+                        Transaction_Time = time,
                         Serial_Number = cell("SerialNumber")
                     };
                     transactions.Add(transaction);
