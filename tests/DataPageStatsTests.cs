@@ -74,6 +74,8 @@ public class DataPageStatsTests
             "DimensionCmd OutputMode=STATS DimensionID=PERP1 Type=1103 FeatureID=PLN1 Axis=M Nominal=0 Measured=0.03 PlusTol=0.1 MinusTol=0",
             "DimensionCmd OutputMode=STATS DimensionID=DIST1[1] Type=1107 FeatureID=CIR1 FeatureID2=CIR2 Axis=M Nominal=50 Measured=50.01",
             "DimensionCmd OutputMode=STATS DimensionID=DIST1[2] Type=1107 FeatureID=CIR1 FeatureID2=CIR2 Axis=M Nominal=50 Measured=49.98",
+            "DimensionCmd OutputMode=STATS DimensionID=FLAT1 Type=1102 FeatureID=PLN1 Axis=M Measured=0.004",
+            "DimensionCmd OutputMode=STATS DimensionID=FLAT1 Type=1102 FeatureID=PLN1 Axis=T Measured=0.006",
             "DimensionCmd OutputMode=REPORT DimensionID=LOC1 Type=1002 FeatureID=CIR1 Axis=X Measured=10.01",
             "DimensionCmd OutputMode=REPORT DimensionID=LOC1 Type=1003 FeatureID=CIR1 Axis=Y Measured=19.98",
             "CommentCmd CommentType=INPUT CommentID=C1 Comment=Operator? Input=JS",
@@ -96,6 +98,36 @@ public class DataPageStatsTests
     {
         object transport = Activator.CreateInstance(Stats.GetType("DataPageStats.PCDMISStatisticsTransport"), true);
         Assert.False((bool)Call(Automation(transport, null), "ConnectToActivePartProgram"));
+    }
+
+    // Answers of the CMM application that its stand-in never gives: no first command, no command for a loop pass.
+    public class CommandsGiving
+    {
+        private readonly object _first;
+        public CommandsGiving(object first) { _first = first; }
+        public object Item(int n) { return _first; }
+        public void InsertionPointAfter(object command) { }
+    }
+
+    public class LoopWithoutPasses
+    {
+        public int Count { get { return 2; } }
+        public object Item(int n) { return null; }
+        public bool Next() { return false; }
+    }
+
+    [Fact]
+    public void WalkEndsWhereTheApplicationGivesNoCommand()
+    {
+        object transport = Activator.CreateInstance(Stats.GetType("DataPageStats.PCDMISStatisticsTransport"), true);
+        object automation = Field(transport, "PCDMIS");
+        Field(automation, "m_Commands", new CommandsGiving(null));
+        Assert.False((bool)Call(automation, "MoveToNextCommand"));
+
+        automation = Field(Activator.CreateInstance(transport.GetType(), true), "PCDMIS");
+        Field(automation, "m_Commands", new CommandsGiving(new LoopWithoutPasses()));
+        Assert.True((bool)Call(automation, "MoveToNextCommand"));
+        Assert.False((bool)Call(automation, "MoveToNextCommand"));
     }
 
     [Fact]

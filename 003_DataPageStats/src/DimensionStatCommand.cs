@@ -78,7 +78,7 @@ namespace DataPageStats
 
         protected virtual void WriteAxisData(object Command, object DimensionCmd, XMLDataBaseFile DBFile, int index)
         {                        
-            DBFile.WriteAttributeString("Axis", PCDMIS.GetProperty(DimensionCmd, "AxisLetter").ToString());
+            DBFile.WriteAttributeString("Axis", PCDMIS.GetCommandText(Command, DataTypes.AXIS, index));
         }
         protected virtual void WriteNominalData(object Command, object DimensionCmd, XMLDataBaseFile DBFile, int index)
         {            

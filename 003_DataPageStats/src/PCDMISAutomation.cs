@@ -163,10 +163,11 @@ namespace DataPageStats
             m_nCurrentCommandIndex++;
             if (m_nCurrentCommandIndex <= m_nCommandCount)
             {
-                m_CurrentCommand = CallMethod(m_CurrentCommand, "Item", m_nCurrentCommandIndex);
+                object LoopedCommand = CallMethod(m_CurrentCommand, "Item", m_nCurrentCommandIndex);
                 Console.WriteLine("Attempting to get looped instance" + m_nCurrentCommandIndex.ToString());
-                if (m_CurrentCommand != null)
+                if (LoopedCommand != null)
                 {
+                    m_CurrentCommand = LoopedCommand;
                     return true;
                 } 
             }
@@ -181,12 +182,10 @@ namespace DataPageStats
             // The collection is one-based, so Item 1 is the first command.
             m_CurrentCommand = CallMethod(m_Commands, "Item", 1);
             InsertionPointAfter(m_CurrentCommand);
-            // Count is read before the null check, so a missing first command fails here instead
-            // of returning false.
-            m_nCommandCount = (Int32)GetProperty(m_CurrentCommand, "Count");
             m_nCurrentCommandIndex = 1;
             if (m_CurrentCommand != null)
             {
+                m_nCommandCount = (Int32)GetProperty(m_CurrentCommand, "Count");
                 Console.WriteLine("Successfully obtained first command");
                 return true;
             }

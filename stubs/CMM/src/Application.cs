@@ -209,7 +209,6 @@ namespace PCDLRNStub
     {
         internal DimensionCommand(Command owner) : base(owner, "DimensionCommand") { }
 
-        public string AxisLetter { get { return Text("AxisLetter"); } }
         public string Feat1 { get { return Text("Feat1"); } }
         public string Feat2 { get { return Text("Feat2"); } }
         public Command Parent { get { return Owner; } }
