@@ -70,10 +70,13 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.Tools
 
         private void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
-            // Returns with Handled unset, so no sound, log or message comes from here for this
-            // exception.
+            // A missing resource key only leaves a text empty: it is marked handled and the program
+            // goes on, with no sound, log or message from here.
             if (e.Exception is ResourceReferenceKeyNotFoundException)
+            {
+                e.Handled = true;
                 return;
+            }
 
             DPApplication.PlaySounds(SoundsCategory.Error);
 
