@@ -279,6 +279,12 @@ public class DataImporterTests
 
         Restart();
         Assert.True(Csv().IsEnabled);
+
+        // An interval that the timer cannot take is recorded, not thrown from the setter.
+        settings = Start();
+        settings.AutoCheckIntervalUnit = IntervalUnits.Hours;
+        settings.AutoCheckInterval = 600;
+        Assert.True(ExceptionHandler.HasError);
     }
 
     [Fact]

@@ -76,6 +76,7 @@ namespace DataImporter
                 // makes the DB getter build a new one with the current connection string.
                 if (_DB != null && DB.Connection.ConnectionString != GlobalSettings.Current.DatabaseOption.GetConnectionString())
                 {
+                    _DB.Connection.Dispose();
                     _DB = null;
                  }
 

@@ -349,14 +349,21 @@ namespace DataImporter
                 CheckTimerElapse = new GlobSettingTimeElapseWrapper(_autoCheckTimer, this);
             }
             _autoCheckTimer.Stop();
-            // System.Timers.Timer rejects an Interval of zero or less with an exception, so
-            // AutoCheckInterval must be positive. The timer is stopped first and restarted only
-            // when auto check is on, so every call rebuilds the timer state from the current
-            // settings.
-            _autoCheckTimer.Interval = AutoCheckIntervalAsMilliseconds;
-            if (_autoCheck)
+            // System.Timers.Timer rejects an Interval of zero or less with an exception, and
+            // AutoCheckIntervalAsMilliseconds throws on overflow: such an interval is recorded and
+            // the timer stays stopped. The timer is stopped first and restarted only when auto
+            // check is on, so every call rebuilds the timer state from the current settings.
+            try
             {
-                _autoCheckTimer.Start();
+                _autoCheckTimer.Interval = AutoCheckIntervalAsMilliseconds;
+                if (_autoCheck)
+                {
+                    _autoCheckTimer.Start();
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandler.ThrowException(ex);
             }
         }
 
@@ -698,14 +705,15 @@ namespace DataImporter
 
                     // CreateSubKey opens the per-user Run key, or creates it if it is missing. The
                     // entry's name is the executable's file name without extension.
-                    RegistryKey hKml = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
-
-                    object regValue = hKml.GetValue(appName);
-
-                    // An entry that exists but is empty counts as not starting with Windows.
-                    if (regValue == null || string.IsNullOrEmpty(regValue.ToString()))
+                    using (RegistryKey hKml = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run"))
                     {
-                        return false;
+                        object regValue = hKml.GetValue(appName);
+
+                        // An entry that exists but is empty counts as not starting with Windows.
+                        if (regValue == null || string.IsNullOrEmpty(regValue.ToString()))
+                        {
+                            return false;
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -722,16 +730,18 @@ namespace DataImporter
                     System.Reflection.Assembly curAssembly = System.Reflection.Assembly.GetExecutingAssembly();
                     string appName = Path.GetFileNameWithoutExtension(curAssembly.Location);
 
-                    RegistryKey hKml = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
-                    if (value)
+                    using (RegistryKey hKml = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run"))
                     {
-                        hKml.SetValue(appName, curAssembly.Location);
-                    }
-                    else
-                    {
-                        // Passing false makes removing an entry that does not exist a no-op
-                        // instead of an exception.
-                        hKml.DeleteValue(appName, false);
+                        if (value)
+                        {
+                            hKml.SetValue(appName, curAssembly.Location);
+                        }
+                        else
+                        {
+                            // Passing false makes removing an entry that does not exist a no-op
+                            // instead of an exception.
+                            hKml.DeleteValue(appName, false);
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -1004,20 +1014,21 @@ namespace DataImporter
             {
                 if (AutoCheckIntervalUnit == IntervalUnits.Seconds)
                 {
-                    return _autoCheckInterval * 1000;
+                    return checked(_autoCheckInterval * 1000);
                 }
                 else if (AutoCheckIntervalUnit == IntervalUnits.Minutes)
                 {
-                    return _autoCheckInterval * 60 * 1000;
+                    return checked(_autoCheckInterval * 60 * 1000);
                 }
                 else if (AutoCheckIntervalUnit == IntervalUnits.Hours)
                 {
-                    return _autoCheckInterval * 60 * 60 * 1000;
+                    return checked(_autoCheckInterval * 60 * 60 * 1000);
                 }
 
                 // Any unit other than the three above falls back to 5 minutes, which is 300000 ms.
                 // For comparison, 2 Hours gives 2 * 3600000 = 7200000 ms. An Hours value above 596
-                // exceeds the int range, because 597 * 3600000 is greater than 2147483647.
+                // exceeds the int range, because 597 * 3600000 is greater than 2147483647, and
+                // throws an OverflowException.
                 return 5 * 60 * 1000;
             }
         }
