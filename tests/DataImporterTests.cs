@@ -272,6 +272,7 @@ public class DataImporterTests
             "<Interval Value=\"12\" /></GenerateReportAndSendEmail><ImportDataFromCSV><IsEnabled Value=\"True\" /></ImportDataFromCSV>");
         GlobalSettings settings = Restart();
         Assert.Equal(12, settings.Interval);
+        Assert.True(Csv().IsEnabled);
         settings.DatabaseOption.ConnectionParam = Database + ";Timeout=5";
         Assert.Equal(Database + ";Timeout=5", Saved("DatabaseOption").Attribute("ConnectionPara").Value);
         Csv().IsEnabled = false;
