@@ -233,6 +233,17 @@ public class HelperLibTests
         Assert.Single(list);
         Assert.Contains(NotifyCollectionChangedAction.Add, actions);
         Assert.Contains(NotifyCollectionChangedAction.Remove, actions);
+
+        actions.Clear();
+        list.Add(a);
+        Assert.True(list.Remove(a));
+        list.Add(b);
+        list.Clear();
+        Assert.Empty(list);
+        Assert.Equal("Add,Remove,Add,Reset", string.Join(",", actions));
+        var fromNull = new ListEx<string>(null);
+        fromNull.Add(a);
+        Assert.Equal(new[] { "a" }, fromNull.ToArray());
     }
 
     [Fact]

@@ -69,6 +69,10 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 var collection = from p in refList select new ListExItem<T>() { IsSelected = false, Item = p };
                 _items = collection.ToList<ListExItem<T>>();
             }
+            else
+            {
+                _items = new List<ListExItem<T>>();
+            }
         }
         
         /// <summary>
@@ -224,7 +228,10 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 if (object.Equals(_items[i].Item, item))
                 {
                     result = true;
+                    var removed = _items[i].Item;
                     _items.RemoveAt(i);
+                    OnCollectionChanged(this, new NotifyCollectionChangedEventArgs
+                        (NotifyCollectionChangedAction.Remove, removed));
                 }
             }
 
@@ -237,6 +244,9 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         public void Clear()
         {
             _items.Clear();
+
+            OnCollectionChanged(this, new NotifyCollectionChangedEventArgs
+                (NotifyCollectionChangedAction.Reset));
         }
 
         /// <summary>
