@@ -203,6 +203,7 @@ public class HelperLibTests
         Func<string, StreamReader> reader = text => new StreamReader(new MemoryStream(Encoding.ASCII.GetBytes(text)));
         Assert.True(reader("aab").SeekRTFWord("ab"));
         Assert.False(reader("abab").SeekRTFWord("abb"));
+        Assert.True(reader("ababac").SeekRTFWord("abac"));
         string buff = null;
         Assert.True(reader("xx\\par").SeekRTFWord("\\par", ref buff));
         Assert.Equal("xx\\par", buff);
@@ -212,6 +213,7 @@ public class HelperLibTests
         Assert.Equal(" ", sr.ReadRTFWord());
         Assert.Equal("{\\b bold}", reader("text {{\\b bold} tail").ReadRTFElement("{\\b", "}"));
         Assert.Null(reader("{\\b bold").ReadRTFElement("{\\b", "}"));
+        Assert.Equal("<![CDATA[x]]]>", reader("<![CDATA[x]]]> tail").ReadRTFElement("<![CDATA[", "]]>"));
     }
 
     [Fact]

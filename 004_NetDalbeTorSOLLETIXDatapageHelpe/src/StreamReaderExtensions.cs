@@ -47,7 +47,13 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 if (cc < 0)
                     break;
                 if (cc != word[idx])
-                    idx = (cc == word[0]) ? 1 : 0;
+                {
+                    // Keeps the longest start of word that ends what was just read, so a partial
+                    // match is not lost: reading "ababac" for "abac", the second "b" keeps "ab".
+                    string read = word.Substring(0, idx) + (char)cc;
+                    while (idx > 0 && !read.EndsWith(word.Substring(0, idx), System.StringComparison.Ordinal))
+                        --idx;
+                }
                 else
                     ++idx;
             }
@@ -66,7 +72,11 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 if (cc < 0)
                     break;
                 if (cc != word[idx])
-                    idx = (cc == word[0]) ? 1 : 0;
+                {
+                    string read = word.Substring(0, idx) + (char)cc;
+                    while (idx > 0 && !read.EndsWith(word.Substring(0, idx), System.StringComparison.Ordinal))
+                        --idx;
+                }
                 else
                     ++idx;
                 buff += (char)cc;
