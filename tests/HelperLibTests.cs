@@ -190,6 +190,7 @@ public class HelperLibTests
         Assert.Equal(axes.Count, axes.Distinct().Count());
         Assert.Contains(DPExpressionEnum.AxisA, axes);
         Assert.Contains(DPExpressionEnum.AxisT, axes);
+        Assert.Equal(DPExpressionEnum.ParameterColor, DPExpressionEnum.mappingExpressCategory[DPExpressionEnum.Trans]);
     }
 
     [Fact]

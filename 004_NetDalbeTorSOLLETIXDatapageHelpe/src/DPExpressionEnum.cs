@@ -397,7 +397,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                     {
                         m_mappingExpressCategory.Add(AxisParameter[i], ParameterAxis);
                     }
-                    for (int i = 1; i < ColorParameter.Count; i++)
+                    for (int i = 0; i < ColorParameter.Count; i++)
                     {
                         m_mappingExpressCategory.Add(ColorParameter[i], ParameterColor);
                     }
