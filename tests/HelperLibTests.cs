@@ -144,6 +144,16 @@ public class HelperLibTests
         Assert.True(other.Load(file));
         Assert.Equal(DPSerializer.g_CurrentVersion, other.Version);
         Assert.Equal(DPFileType.SavedReport, other.FileType);
+
+        // A file older than version 3 is not mirrored.
+        saved.SetAttributeValue("Version", 2);
+        saved.Save(file);
+        var old = new DPSerializer();
+        Assert.True(old.Load(file));
+        ClearRecordedErrors();
+        Assert.False(old.Mirror((LabelMirrorModes)1, (CADMirrorModes)1));
+        Assert.Null(old.RootNode.LoadData_String("LabelMirrorMode"));
+        ClearRecordedErrors();
     }
 
     [Fact]

@@ -500,6 +500,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 {
                     ExceptionHandler.ThrowException("Only the file with version (3 or bigger) can be mirrored.");
                     bRet = false;
+                    return bRet;
                 }
                 // Mirrors labels and CAD views across the whole node tree, starting from the root.
                 RootNode.Mirror(labelMirrorMode, cadMirrorMode);
