@@ -176,6 +176,17 @@ public class HelperLibTests
         DPReg.DeleteRegValue(@"Tests\Sub", "Value");
         Assert.Null(DPReg.GetRegValue(@"Tests\Sub", "Value"));
         Assert.False(ExceptionHandler.HasError);
+
+        // A key whose path matches goes with its tree; elsewhere only matching values go.
+        DPReg.SetRegValue(@"Tests\Old", "One", "1");
+        DPReg.SetRegValue(@"Tests\Old", "Two", "2");
+        DPReg.SetRegValue(@"Tests\Old\Child", "Three", "3");
+        DPReg.SetRegValue(@"Tests\Keep", "Text", "an old text");
+        DPReg.SetRegValue(@"Tests\Keep", "Other", "x");
+        Assert.Equal(1, DPReg.RemoveEntries("old", "#none1", "#none2", DPReg.MainKeyInReg + @"\Tests", Registry.CurrentUser));
+        Assert.Null(Registry.CurrentUser.OpenSubKey(DPReg.MainKeyInReg + @"\Tests\Old"));
+        Assert.Null(DPReg.GetRegValue(@"Tests\Keep", "Text"));
+        Assert.Equal("x", DPReg.GetRegValue(@"Tests\Keep", "Other"));
         Registry.CurrentUser.DeleteSubKeyTree(DPReg.MainKeyInReg, false);
     }
 

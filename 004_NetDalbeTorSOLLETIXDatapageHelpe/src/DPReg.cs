@@ -15,8 +15,10 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
             try
             {
                 // CreateSubKey creates the key when it is missing, so writing works on first use.
-                RegistryKey mainKey = Registry.CurrentUser.CreateSubKey(MainKeyInReg);
-                mainKey.SetValue(name, valule);
+                using (RegistryKey mainKey = Registry.CurrentUser.CreateSubKey(MainKeyInReg))
+                {
+                    mainKey.SetValue(name, valule);
+                }
             }
             catch (Exception ex)
             {
@@ -28,8 +30,10 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         {
             try
             {
-                RegistryKey mainKey = Registry.CurrentUser.CreateSubKey(MainKeyInReg + "\\" + subKey);
-                mainKey.SetValue(name, valule);
+                using (RegistryKey mainKey = Registry.CurrentUser.CreateSubKey(MainKeyInReg + "\\" + subKey))
+                {
+                    mainKey.SetValue(name, valule);
+                }
             }
             catch (Exception ex)
             {
@@ -41,8 +45,10 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         {
             try
             {
-                RegistryKey mainKey = Registry.CurrentUser.CreateSubKey(MainKeyInReg + "\\" + subKey);
-                mainKey.SetValue(name, valule, kind);
+                using (RegistryKey mainKey = Registry.CurrentUser.CreateSubKey(MainKeyInReg + "\\" + subKey))
+                {
+                    mainKey.SetValue(name, valule, kind);
+                }
             }
             catch (Exception ex)
             {
@@ -54,9 +60,11 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         {
             try
             {
-                RegistryKey rk = Registry.CurrentUser.OpenSubKey(MainKeyInReg);
-                // A missing main key gives null, the same as a missing value.
-                return (rk == null) ? null : rk.GetValue(name);
+                using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(MainKeyInReg))
+                {
+                    // A missing main key gives null, the same as a missing value.
+                    return (rk == null) ? null : rk.GetValue(name);
+                }
             }
             catch (Exception ex)
             {
@@ -69,15 +77,18 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         {
             try
             {
-                RegistryKey rk = Registry.CurrentUser.OpenSubKey(MainKeyInReg + "\\" + subKey);
-                // A missing key gives null rather than an exception, the same as a missing value.
-                if (rk == null)
+                using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(MainKeyInReg + "\\" + subKey))
                 {
-                    return null;
-                }
-                else
-                {
-                    return rk.GetValue(name);
+                    // A missing key gives null rather than an exception, the same as a missing
+                    // value.
+                    if (rk == null)
+                    {
+                        return null;
+                    }
+                    else
+                    {
+                        return rk.GetValue(name);
+                    }
                 }
             }
             catch (Exception ex)
@@ -136,13 +147,15 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         public static void RemoveKeysContainKeyCharts(string regKeyStr, string name)
         {
             string[] strNamesLst;
-            RegistryKey rk = Registry.CurrentUser.OpenSubKey(MainKeyInReg + "\\" + regKeyStr, true);
-            strNamesLst = rk.GetValueNames();
-            foreach (string valueName in strNamesLst)
+            using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(MainKeyInReg + "\\" + regKeyStr, true))
             {
-                if (valueName.Contains(name))
+                strNamesLst = rk.GetValueNames();
+                foreach (string valueName in strNamesLst)
                 {
-                    rk.DeleteValue(valueName);
+                    if (valueName.Contains(name))
+                    {
+                        rk.DeleteValue(valueName);
+                    }
                 }
             }
         }
@@ -199,8 +212,9 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
             int count = 0;
 
             RegistryKey targetKey = parentKey.OpenSubKey(targetPath);
+            IEnumerable<RegistryKey> subKeys = GetSubKeys(targetKey);
 
-            var values = from key in GetSubKeys(targetKey)
+            var values = from key in subKeys
                          from valueName in key.GetValueNames()
                          select new { key, valueName } into a
                          select new { a, value = ((a.key.GetValue(a.valueName) ?? String.Empty).ToString()) } into a
@@ -216,12 +230,18 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                             
                          select a.a.key;
 
-            foreach (var value in values)
+            // The matches are all listed before anything is deleted. A key appears once for each
+            // matching value, and keys below a deleted tree are gone when their turn comes.
+            foreach (var value in values.ToList())
             {
                 // GetSubKeys opens keys read-only, so each one is reopened writable by its path
                 // relative to parentKey.
                 using (RegistryKey ValueKey = parentKey.OpenSubKey(value.Name.Replace(parentKey.Name + "\\", ""), true))
                 {
+                    if (ValueKey == null)
+                    {
+                        continue;
+                    }
                     if (ValueKey.Name.ToLower().Contains(removedStr1.ToLower())||
                         ValueKey.Name.ToLower().Contains(removedStr2.ToLower()) ||
                         ValueKey.Name.ToLower().Contains(removedStr3.ToLower()))
@@ -257,6 +277,14 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                     }
                 }
 
+            }
+            foreach (RegistryKey key in subKeys)
+            {
+                key.Close();
+            }
+            if (targetKey != null)
+            {
+                targetKey.Close();
             }
 
             return count;
