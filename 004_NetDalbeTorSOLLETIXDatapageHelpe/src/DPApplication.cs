@@ -500,9 +500,9 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
 
             foreach (string filedName in includePropertyNameList)
             {
-                // The property is looked up on the target type and then must belong to the source
-                // type's public properties. Names the source type lacks are skipped.
-                sourcePropertyInfo = toType.GetProperty(filedName);
+                // The property is looked up on the source type and must be one of its public
+                // properties. Names the source type lacks are skipped.
+                sourcePropertyInfo = fromType.GetProperty(filedName);
                 if (sourcePropertyInfo==null||!properties.Contains(sourcePropertyInfo))
                     continue;
 
