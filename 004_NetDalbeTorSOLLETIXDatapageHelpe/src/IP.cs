@@ -50,10 +50,13 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
             this.ipAddress = "192.168.1.254";
             this.myIpAddress = "192.168.1.104";
             GetMacAddress();                        // call GetMacAddress to get the mac address
+
+            hostPoint = new IPEndPoint(System.Net.IPAddress.Parse(this.ipAddress), 0);
+            clientPoint = new IPEndPoint(System.Net.IPAddress.Parse(this.myIpAddress), 0);
         }
 
         /// <summary>
-        /// PingPass sends to hostPoint, and only this constructor sets it.
+        /// PingPass sends to hostPoint, which every constructor sets.
         /// </summary>
         public IP(string IPAddress)
         {
@@ -69,9 +72,12 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
 
         public IP(IPAddress IPAddress)
         {
-            this.ipAddress = IPAddress.Address.ToString();
+            this.ipAddress = IPAddress.ToString();
             this.myIpAddress = "192.168.1.104";
             GetMacAddress();                        // call GetMacAddress to get the mac address
+
+            hostPoint = new IPEndPoint(System.Net.IPAddress.Parse(this.ipAddress), 0);
+            clientPoint = new IPEndPoint(System.Net.IPAddress.Parse(this.myIpAddress), 0);
         }
 
         public IP(IPHostEntry IPAddress)
@@ -80,6 +86,9 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
             this.ipAddress = IPAddress.AddressList[0].ToString();
             this.myIpAddress = "192.168.1.104";
             GetMacAddress();                        // call GetMacAddress to get the mac address
+
+            hostPoint = new IPEndPoint(System.Net.IPAddress.Parse(this.ipAddress), 0);
+            clientPoint = new IPEndPoint(System.Net.IPAddress.Parse(this.myIpAddress), 0);
         }
 
 
@@ -99,10 +108,10 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
             }
             // The first MAC byte is the low byte of macinfo, so the hex pairs are read from the
             // right. Example: 00-11-22-33-44-55 arrives as 0x554433221100, "554433221100", and is
-            // rebuilt as 00-11-22-33-44-55. Any result that is not 12 digits is treated as
-            // unresolved.
-            string macSrc = macinfo.ToString("X4");
-            if (macSrc != "0000" && macSrc.Length == 12)
+            // rebuilt as 00-11-22-33-44-55. The text is padded to 12 digits; zero or a longer
+            // result is treated as unresolved.
+            string macSrc = macinfo.ToString("X12");
+            if (macSrc != "000000000000" && macSrc.Length == 12)
             {
                 string mac1 = macSrc.Substring(10, 2);
                 string mac2 = macSrc.Substring(8, 2);
@@ -125,66 +134,75 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         public bool PingPass(int PingTime, int PingDelay, out int SendReceiveTime)
         {
             this.socket = new Socket(AddressFamily.InterNetwork, SocketType.Raw, ProtocolType.Icmp);
-            // An 8-byte ICMP header plus 32 data bytes gives 40 bytes.
-            Int32 iPacketSize = 32, iWholeSize = iPacketSize + 8;
-            //Icmp Package : Head 8bit + Data xx bit
-            IcmpPacket packet = new IcmpPacket(8,0,0,45,0,iPacketSize);
+            // A second call must not report the success of an earlier one.
+            this.PingSucess = false;
+            try
+            {
+                // An 8-byte ICMP header plus 32 data bytes gives 40 bytes.
+                Int32 iPacketSize = 32, iWholeSize = iPacketSize + 8;
+                //Icmp Package : Head 8bit + Data xx bit
+                IcmpPacket packet = new IcmpPacket(8,0,0,45,0,iPacketSize);
   
-            //Computer msg to send --> byte
-            byte[] bToSend = new byte[iWholeSize];
-            Int32 offset = packet.ConvertToByte(bToSend);
+                //Computer msg to send --> byte
+                byte[] bToSend = new byte[iWholeSize];
+                Int32 offset = packet.ConvertToByte(bToSend);
 
-            //Compute msg check sum I can't study how to compute check sum
-            //So I use easy method I get 2byte a value and sum those values all
-            int nHalfByte = (Int32)Math.Ceiling((double)offset / 2);
-            // Example: 40 bytes gives 20 16-bit words; an odd count is rounded up.
-            ushort[] arrCheck = new ushort[nHalfByte];
-            // offset now serves as the read position in bToSend.
-            offset = 0;                                     //offset var must be assigned zero
-            for (int i = 0; i < nHalfByte; i++)
-            {
-                arrCheck[i] = BitConverter.ToUInt16(bToSend, offset);
-                offset += 2;
-            }
-            packet.CheckSum = IcmpPacket.SumOfCheck(arrCheck);
-
-            //Copy message Need recopy message to include check sum
-            byte[] bSendToClient = new byte[iWholeSize];
-            offset = packet.ConvertToByte(bSendToClient);
-            for (int i = 0; i < PingTime; i++)
-            {
-                // ReceiveICMPData subtracts this start time to get timeConsume.
-                startTime = Environment.TickCount;
-                socket.SendTo(bSendToClient, iWholeSize, SocketFlags.None, hostPoint);
-
-                // A Thread object can be started only once, so each attempt makes a new one.
-                ReceivePing = new Thread(ReceiveICMPData);
-                while ((true))
+                //Compute msg check sum I can't study how to compute check sum
+                //So I use easy method I get 2byte a value and sum those values all
+                int nHalfByte = (Int32)Math.Ceiling((double)offset / 2);
+                // Example: 40 bytes gives 20 16-bit words; an odd count is rounded up.
+                ushort[] arrCheck = new ushort[nHalfByte];
+                // offset now serves as the read position in bToSend.
+                offset = 0;                                     //offset var must be assigned zero
+                for (int i = 0; i < nHalfByte; i++)
                 {
-                    //Compute delay time between send->receive
-                    //It uses for compute network connection delay
-                    if (this.timeConsume >= PingDelay && this.PingSucess
-                        && this.ReceivePing.ThreadState != ThreadState.Aborted)
+                    arrCheck[i] = BitConverter.ToUInt16(bToSend, offset);
+                    offset += 2;
+                }
+                packet.CheckSum = IcmpPacket.SumOfCheck(arrCheck);
+
+                //Copy message Need recopy message to include check sum
+                byte[] bSendToClient = new byte[iWholeSize];
+                offset = packet.ConvertToByte(bSendToClient);
+                for (int i = 0; i < PingTime; i++)
+                {
+                    // ReceiveICMPData subtracts this start time to get timeConsume.
+                    startTime = Environment.TickCount;
+                    socket.SendTo(bSendToClient, iWholeSize, SocketFlags.None, hostPoint);
+
+                    // A Thread object can be started only once, so each attempt makes a new one.
+                    ReceivePing = new Thread(ReceiveICMPData);
+                    while ((true))
                     {
-                        break;
-                    }
-                    this.ReceivePing.Start();
+                        //Compute delay time between send->receive
+                        //It uses for compute network connection delay
+                        if (this.timeConsume >= PingDelay && this.PingSucess
+                            && this.ReceivePing.ThreadState != ThreadState.Aborted)
+                        {
+                            break;
+                        }
+                        this.ReceivePing.Start();
                     
-                    // ReceiveFrom blocks, so Join gives up after waitTime (3 s).
-                    if (ReceivePing.Join(waitTime))
+                        // ReceiveFrom blocks, so Join gives up after waitTime (3 s). Either way the
+                        // attempt ends here, because the thread cannot be started again.
+                        ReceivePing.Join(waitTime);
                         break;
 
                   
-                }
-                // Stops at the first reply; otherwise sends again, up to PingTime attempts.
-                if (this.PingSucess)
-                {
-                    break;
+                    }
+                    // Stops at the first reply; otherwise sends again, up to PingTime attempts.
+                    if (this.PingSucess)
+                    {
+                        break;
+                    }
                 }
             }
-            // close the socket
-            this.socket.Close();
-            // Milliseconds from the last send until the receive thread began.
+            finally
+            {
+                // close the socket
+                this.socket.Close();
+            }
+            // Milliseconds from the last send until its reply was received.
             SendReceiveTime = this.timeConsume;
             this.canPing = this.PingSucess;
             return this.PingSucess;
@@ -192,9 +210,17 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         //Get info from a receive address, situlate to listen
         public void ReceiveICMPData()
         {
+            try
+            {
+                this.nBytes = socket.ReceiveFrom(ReceiveData, 256, SocketFlags.None, ref clientPoint);
+            }
+            catch (SocketException)
+            {
+                // PingPass has closed the socket after its wait ran out: no reply.
+                return;
+            }
             // TickCount is in milliseconds.
             this.timeConsume = Environment.TickCount - startTime;
-            this.nBytes = socket.ReceiveFrom(ReceiveData, 256, SocketFlags.None, ref clientPoint);
             //Replied Success 
             if (nBytes != -1)
                this.PingSucess = true;
