@@ -334,8 +334,8 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 Point3DCollection tempPointCollection = new Point3DCollection();
                 Vector3DCollection tempVectorCollection = new Vector3DCollection();
                 // A triangle crossing the plane cuts exactly two of its edges. A plane through a
-                // vertex can hit two edges at the same point; the equality check below drops that
-                // degenerate case.
+                // vertex hits two edges at the same point; that second crossing is not counted, so
+                // the third edge is still tested.
                 for (int j = 0; j < 3; j++)
                 {
                     //当一边在平面两侧时表示存在交点
@@ -343,7 +343,8 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                     Point3D pSegE = pntFace[(j + 1) % 3];
                     Point3D resultPoint = new Point3D();
                     double param = 0;
-                    if (PlaneIntersectLineSegment(pPlane, pSegS, pSegE, ref resultPoint, ref param))
+                    if (PlaneIntersectLineSegment(pPlane, pSegS, pSegE, ref resultPoint, ref param)
+                        && !(intersCount == 1 && IsEquals(tempPointCollection[0], resultPoint, Consts.Epsilon)))
                     {
                         //如果相交获取比例系数，求两个向量的加权平均值
                         Vector3D v1 = normalFace[j];
@@ -477,7 +478,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 }
                 // Chosen so X·Z = X.x·Z.x + X.y·Z.y = 0 with X.z = 0. Example: Z=(1,2,5) gives
                 // X=(1,-0.5,0) before normalizing.
-                m_SpaceAxisXVector.Y = -i_testvector.X / i_testvector.Y;
+                m_SpaceAxisXVector.Y = -m_SpaceAxisXVector.X * i_testvector.X / i_testvector.Y;
                 m_SpaceAxisXVector.Z = 0;
             }
             m_SpaceAxisXVector.Normalize();
