@@ -182,10 +182,10 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 if (sender.GetType().Name == "SolletixItem")
                 {
                     // This branch is matched by type name only, so renaming SolletixItem skips it.
-                    // SolletixItem must be a ContentControl, and the Keyword on its content is tried
-                    // before moving up.
+                    // SolletixItem must be a ContentControl, and the Keyword on its content, when
+                    // that is a dependency object, is tried before moving up.
                     string Keyword = null;
-                    if ((sender as ContentControl).Content != null)
+                    if ((sender as ContentControl).Content is DependencyObject)
                     {
                         Keyword = GetKeyword((sender as ContentControl).Content as DependencyObject);
                         if (Keyword != null)
