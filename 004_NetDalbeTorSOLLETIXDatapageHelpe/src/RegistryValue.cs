@@ -154,13 +154,13 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                     List<string> strList = new List<string>();
                     // The list is copied so that changes to one instance's list do not reach the
                     // other.
-                    strList.AddRange(Value as List<string>);
+                    strList.AddRange(value as List<string>);
                     ret.Value = (T)(object)strList;
                 }
                 else if (typeof(T).IsAssignableFrom(typeof(List<int>)))
                 {
                     List<int> intList = new List<int>();
-                    intList.AddRange(Value as List<int>);
+                    intList.AddRange(value as List<int>);
                     ret.Value = (T)(object)intList;
                 }
             }

@@ -94,6 +94,8 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
 
         public override void Default()
         {
+            this._regMaskInd.Default();
+            this._regMaskSub.Default();
             this._regT0.Default();
             this._regT1.Default();
             this._regOf1.Default();
@@ -109,6 +111,8 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
 
         public override void SaveToRegistry()
         {
+            this._regMaskInd.Save();
+            this._regMaskSub.Save();
             this._regT0.Save();
             this._regT1.Save();
             this._regOf1.Save();
@@ -124,6 +128,8 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
 
         public override void GetFromRegistry()
         {
+            this._regMaskInd.Read();
+            this._regMaskSub.Read();
             this._regT0.Read();
             this._regT1.Read();
             this._regOf1.Read();
