@@ -100,12 +100,11 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         public bool IsOnTolOpen
         {
             get { return _isOnTolOpen; }
-            // Rebuilds the labels on every set, even for an equal value, but leaves the brushes as
-            // they are.
+            // Rebuilds the labels and the brushes on every set, even for an equal value.
             set
             {
                 _isOnTolOpen = value;
-                CreateLabelString(_zoneNum, _labelLst);
+                CreateLabels();
             }
         }
 
@@ -281,9 +280,8 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         private int multiplier = 100;
         #endregion
         /// <summary>
-        /// Each setter rebuilds using the fields set before it, and a setter given the value its
-        /// field already holds rebuilds nothing. A stored ZoneNum of 0 therefore creates no brushes
-        /// here.
+        /// Each setter rebuilds using the fields set before it. IsOnTolOpen always rebuilds; the
+        /// other setters, given the value their field already holds, rebuild nothing.
         /// </summary>
         public ToleranceColorZones()
         {
@@ -404,13 +402,14 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
 
         public ToleranceColorZones CloneObject()
         {
-            // The constructor reads the settings store and its setters may already fill the
-            // clone's ColorZones; the brushes below are appended after those.
+            // The constructor reads the settings store and its setters fill the clone's
+            // ColorZones; those are replaced by the brushes below.
             ToleranceColorZones clonedObject = new ToleranceColorZones();
             clonedObject.ZoneNum   = _zoneNum;
             clonedObject.IsOnTolOpen = _isOnTolOpen;
             clonedObject.IsTwoDirection = isTwoDirection;
             clonedObject.Multiplier = multiplier;
+            clonedObject.ColorZones.Clear();
             for (int loop = 0; loop < this.ColorZones.Count; loop++)
             {
                 // The same Brush instances are shared, not copied.
