@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System.Windows.Media.Media3D;
 
 namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
@@ -132,15 +133,15 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
             string sRet = "";
             for (int i = 0; i < pt3DColl.Count; i++)
             {
-                sRet += pt3DColl[i].X.ToString() + " ";
-                sRet += pt3DColl[i].Y.ToString() + " ";
+                sRet += pt3DColl[i].X.ToString(CultureInfo.InvariantCulture) + " ";
+                sRet += pt3DColl[i].Y.ToString(CultureInfo.InvariantCulture) + " ";
                 if (i == pt3DColl.Count - 1)
                 {
-                    sRet += pt3DColl[i].Z.ToString();
+                    sRet += pt3DColl[i].Z.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    sRet += pt3DColl[i].Z.ToString() + ",";
+                    sRet += pt3DColl[i].Z.ToString(CultureInfo.InvariantCulture) + ",";
                 }
             }
             return sRet;
@@ -158,9 +159,9 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 if (sOneVector.Count() == 3)
                 {
                     Point3D pt3D = new Point3D();
-                    pt3D.X = double.Parse(sOneVector[0]);
-                    pt3D.Y = double.Parse(sOneVector[1]);
-                    pt3D.Z = double.Parse(sOneVector[2]);
+                    pt3D.X = double.Parse(sOneVector[0], CultureInfo.InvariantCulture);
+                    pt3D.Y = double.Parse(sOneVector[1], CultureInfo.InvariantCulture);
+                    pt3D.Z = double.Parse(sOneVector[2], CultureInfo.InvariantCulture);
                     point3DColl.Add(pt3D);
                 }
             }

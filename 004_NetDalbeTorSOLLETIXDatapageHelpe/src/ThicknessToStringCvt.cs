@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 
@@ -13,10 +14,10 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
         {
             // A null or non-Thickness value makes this unboxing cast throw.
             Thickness thickness = (Thickness)o;
-            string strLeft = string.Format("{0:f2}", thickness.Left);
-            string strTop = string.Format("{0:f2}", thickness.Top);
-            string strRight = string.Format("{0:f2}", thickness.Right);
-            string strBottom = string.Format("{0:f2}", thickness.Bottom);
+            string strLeft = string.Format(CultureInfo.InvariantCulture, "{0:f2}", thickness.Left);
+            string strTop = string.Format(CultureInfo.InvariantCulture, "{0:f2}", thickness.Top);
+            string strRight = string.Format(CultureInfo.InvariantCulture, "{0:f2}", thickness.Right);
+            string strBottom = string.Format(CultureInfo.InvariantCulture, "{0:f2}", thickness.Bottom);
             string result = strLeft + "," + strTop + "," + strRight + "," + strBottom;
             return result;
         }
@@ -34,27 +35,27 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
             // 3, bottom 4.
             if (4 == strarray.Length)
             {
-                thickness.Left = double.Parse(strarray[0]);
-                thickness.Top = double.Parse(strarray[1]);
-                thickness.Right = double.Parse(strarray[2]);
-                thickness.Bottom = double.Parse(strarray[3]);
+                thickness.Left = double.Parse(strarray[0], CultureInfo.InvariantCulture);
+                thickness.Top = double.Parse(strarray[1], CultureInfo.InvariantCulture);
+                thickness.Right = double.Parse(strarray[2], CultureInfo.InvariantCulture);
+                thickness.Bottom = double.Parse(strarray[3], CultureInfo.InvariantCulture);
             }
             else if (1 == strarray.Length)
             {
                 // One value sets all four sides; for example "5" gives 5 on every side.
-                thickness.Left = double.Parse(strarray[0]);
-                thickness.Top = double.Parse(strarray[0]);
-                thickness.Right = double.Parse(strarray[0]);
-                thickness.Bottom = double.Parse(strarray[0]);
+                thickness.Left = double.Parse(strarray[0], CultureInfo.InvariantCulture);
+                thickness.Top = double.Parse(strarray[0], CultureInfo.InvariantCulture);
+                thickness.Right = double.Parse(strarray[0], CultureInfo.InvariantCulture);
+                thickness.Bottom = double.Parse(strarray[0], CultureInfo.InvariantCulture);
             }
             else if (2 == strarray.Length)
             {
                 // Two values give left and right from the first and top and bottom from the
                 // second; for example "1,2" gives 1,2,1,2.
-                thickness.Left = double.Parse(strarray[0]);
-                thickness.Top = double.Parse(strarray[1]);
-                thickness.Right = double.Parse(strarray[0]);
-                thickness.Bottom = double.Parse(strarray[1]);
+                thickness.Left = double.Parse(strarray[0], CultureInfo.InvariantCulture);
+                thickness.Top = double.Parse(strarray[1], CultureInfo.InvariantCulture);
+                thickness.Right = double.Parse(strarray[0], CultureInfo.InvariantCulture);
+                thickness.Bottom = double.Parse(strarray[1], CultureInfo.InvariantCulture);
             }
             // Exactly three parts match no branch, so all four sides are returned as zero.
             return thickness;
