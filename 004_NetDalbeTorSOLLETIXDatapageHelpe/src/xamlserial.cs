@@ -44,9 +44,10 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
             {
                 // Append mode only matters if the file still exists; after the delete above it
                 // behaves like a fresh write.
-                StreamWriter sw = new StreamWriter(xamlFilename, true);
-                sw.Write(str);
-                sw.Close();
+                using (StreamWriter sw = new StreamWriter(xamlFilename, true))
+                {
+                    sw.Write(str);
+                }
             }
             catch (Exception e)
             {
@@ -85,9 +86,10 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
 
             try
             {
-                StreamReader streamReader= File.OpenText(xamlFilename);
-                str = streamReader.ReadToEnd();
-                streamReader.Close();
+                using (StreamReader streamReader= File.OpenText(xamlFilename))
+                {
+                    str = streamReader.ReadToEnd();
+                }
             }
             catch (Exception e)
             {
