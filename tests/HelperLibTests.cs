@@ -144,6 +144,16 @@ public class HelperLibTests
         Assert.True(other.Load(file));
         Assert.Equal(DPSerializer.g_CurrentVersion, other.Version);
         Assert.Equal(DPFileType.SavedReport, other.FileType);
+
+        // A file older than version 3 is not mirrored.
+        saved.SetAttributeValue("Version", 2);
+        saved.Save(file);
+        var old = new DPSerializer();
+        Assert.True(old.Load(file));
+        ClearRecordedErrors();
+        Assert.False(old.Mirror((LabelMirrorModes)1, (CADMirrorModes)1));
+        Assert.Null(old.RootNode.LoadData_String("LabelMirrorMode"));
+        ClearRecordedErrors();
     }
 
     [Fact]
@@ -166,6 +176,17 @@ public class HelperLibTests
         DPReg.DeleteRegValue(@"Tests\Sub", "Value");
         Assert.Null(DPReg.GetRegValue(@"Tests\Sub", "Value"));
         Assert.False(ExceptionHandler.HasError);
+
+        // A key whose path matches goes with its tree; elsewhere only matching values go.
+        DPReg.SetRegValue(@"Tests\Old", "One", "1");
+        DPReg.SetRegValue(@"Tests\Old", "Two", "2");
+        DPReg.SetRegValue(@"Tests\Old\Child", "Three", "3");
+        DPReg.SetRegValue(@"Tests\Keep", "Text", "an old text");
+        DPReg.SetRegValue(@"Tests\Keep", "Other", "x");
+        Assert.Equal(1, DPReg.RemoveEntries("old", "#none1", "#none2", DPReg.MainKeyInReg + @"\Tests", Registry.CurrentUser));
+        Assert.Null(Registry.CurrentUser.OpenSubKey(DPReg.MainKeyInReg + @"\Tests\Old"));
+        Assert.Null(DPReg.GetRegValue(@"Tests\Keep", "Text"));
+        Assert.Equal("x", DPReg.GetRegValue(@"Tests\Keep", "Other"));
         Registry.CurrentUser.DeleteSubKeyTree(DPReg.MainKeyInReg, false);
     }
 
@@ -190,6 +211,7 @@ public class HelperLibTests
         Assert.Equal(axes.Count, axes.Distinct().Count());
         Assert.Contains(DPExpressionEnum.AxisA, axes);
         Assert.Contains(DPExpressionEnum.AxisT, axes);
+        Assert.Equal(DPExpressionEnum.ParameterColor, DPExpressionEnum.mappingExpressCategory[DPExpressionEnum.Trans]);
     }
 
     [Fact]
@@ -203,6 +225,7 @@ public class HelperLibTests
         Func<string, StreamReader> reader = text => new StreamReader(new MemoryStream(Encoding.ASCII.GetBytes(text)));
         Assert.True(reader("aab").SeekRTFWord("ab"));
         Assert.False(reader("abab").SeekRTFWord("abb"));
+        Assert.True(reader("ababac").SeekRTFWord("abac"));
         string buff = null;
         Assert.True(reader("xx\\par").SeekRTFWord("\\par", ref buff));
         Assert.Equal("xx\\par", buff);
@@ -212,6 +235,7 @@ public class HelperLibTests
         Assert.Equal(" ", sr.ReadRTFWord());
         Assert.Equal("{\\b bold}", reader("text {{\\b bold} tail").ReadRTFElement("{\\b", "}"));
         Assert.Null(reader("{\\b bold").ReadRTFElement("{\\b", "}"));
+        Assert.Equal("<![CDATA[x]]]>", reader("<![CDATA[x]]]> tail").ReadRTFElement("<![CDATA[", "]]>"));
     }
 
     [Fact]
@@ -233,6 +257,17 @@ public class HelperLibTests
         Assert.Single(list);
         Assert.Contains(NotifyCollectionChangedAction.Add, actions);
         Assert.Contains(NotifyCollectionChangedAction.Remove, actions);
+
+        actions.Clear();
+        list.Add(a);
+        Assert.True(list.Remove(a));
+        list.Add(b);
+        list.Clear();
+        Assert.Empty(list);
+        Assert.Equal("Add,Remove,Add,Reset", string.Join(",", actions));
+        var fromNull = new ListEx<string>(null);
+        fromNull.Add(a);
+        Assert.Equal(new[] { "a" }, fromNull.ToArray());
     }
 
     [Fact]
