@@ -47,13 +47,7 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 if (cc < 0)
                     break;
                 if (cc != word[idx])
-                {
-                    // Keeps the longest start of word that ends what was just read, so a partial
-                    // match is not lost: reading "ababac" for "abac", the second "b" keeps "ab".
-                    string read = word.Substring(0, idx) + (char)cc;
-                    while (idx > 0 && !read.EndsWith(word.Substring(0, idx), System.StringComparison.Ordinal))
-                        --idx;
-                }
+                    idx = MatchedAfterMismatch(word, idx, cc);
                 else
                     ++idx;
             }
@@ -72,17 +66,28 @@ namespace Net.DalbeTor.SOLLETIX.Datapage.HelperLib
                 if (cc < 0)
                     break;
                 if (cc != word[idx])
-                {
-                    string read = word.Substring(0, idx) + (char)cc;
-                    while (idx > 0 && !read.EndsWith(word.Substring(0, idx), System.StringComparison.Ordinal))
-                        --idx;
-                }
+                    idx = MatchedAfterMismatch(word, idx, cc);
                 else
                     ++idx;
                 buff += (char)cc;
             }
 
             return idx == word.Length;
+        }
+
+        /// <summary>
+        /// The length of the longest start of word that ends what was just read: its first idx
+        /// characters, then cc, which did not match word[idx]. So a partial match is not lost:
+        /// reading "ababac" for "abac", the second "b" keeps "ab".
+        /// </summary>
+        private static int MatchedAfterMismatch(string word, int idx, int cc)
+        {
+            for (int length = idx; length > 0; length--)
+            {
+                if (word[length - 1] == cc && string.CompareOrdinal(word, idx - length + 1, word, 0, length - 1) == 0)
+                    return length;
+            }
+            return 0;
         }
 
         /// <summary>
